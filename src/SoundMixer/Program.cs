@@ -49,7 +49,7 @@ namespace SoundMixer
         {
             for (Int32 mixer = 0; mixer < XP.Api.mixerGetNumDevs(); mixer++)
             {
-                XP.Structs.MIXERCONTROLDETAILS details = Details(controlID, 1, 0);
+                XP.Structs.MIXERCONTROLDETAILS details = Details(controlID, 1);
                 Marshal.WriteInt32(details.paDetails, value);
                 Int32 result = XP.Api.mixerSetControlDetails(new IntPtr(mixer), ref details, XP.Enums.ControlDetailsFlags.MIXER_SETCONTROLDETAILSF_VALUE | XP.Enums.ControlDetailsFlags.MIXER_OBJECTF_MIXER);
                 Marshal.FreeHGlobal(details.paDetails);
@@ -132,17 +132,17 @@ namespace SoundMixer
         }
 
         /// <summary>
-        /// Reads one value a channel, or one for a UNIFORM control, times the items of a MULTIPLE one.
+        /// Reads one value a channel, or one for a UNIFORM control.
         /// </summary>
         static string Values(IntPtr hmx, XP.Structs.MIXERCONTROL control, Int32 channels)
         {
             if ((control.fdwControl & XP.Enums.CONTROLF.MIXERCONTROL_CONTROLF_UNIFORM) != 0)
                 channels = 1;
-            XP.Structs.MIXERCONTROLDETAILS details = Details(control.dwControlID, channels, control.cMultipleItems);
+            XP.Structs.MIXERCONTROLDETAILS details = Details(control.dwControlID, channels);
             try
             {
                 Check(XP.Api.mixerGetControlDetails(hmx, ref details, XP.Enums.ControlDetailsFlags.MIXER_GETCONTROLDETAILSF_VALUE | XP.Enums.ControlDetailsFlags.MIXER_OBJECTF_HMIXER), "mixerGetControlDetails");
-                Int32[] values = new Int32[channels * Math.Max(1, control.cMultipleItems)];
+                Int32[] values = new Int32[channels];
                 Marshal.Copy(details.paDetails, values, 0, values.Length);
                 return String.Join(" ", values);
             }
@@ -155,15 +155,14 @@ namespace SoundMixer
         /// <summary>
         /// Details of 4-byte values, with a buffer that the caller frees.
         /// </summary>
-        static XP.Structs.MIXERCONTROLDETAILS Details(Int32 controlID, Int32 channels, Int32 items)
+        static XP.Structs.MIXERCONTROLDETAILS Details(Int32 controlID, Int32 channels)
         {
             XP.Structs.MIXERCONTROLDETAILS details = new XP.Structs.MIXERCONTROLDETAILS();
             details.cbStruct = Marshal.SizeOf(details);
             details.dwControlID = controlID;
             details.cChannels = channels;
-            details.item = items;
             details.cbDetails = Marshal.SizeOf(typeof(Int32));
-            details.paDetails = Marshal.AllocHGlobal(details.cbDetails * channels * Math.Max(1, items));
+            details.paDetails = Marshal.AllocHGlobal(details.cbDetails * channels);
             return details;
         }
     }

@@ -34,8 +34,6 @@
 #define SRC_COMPACTDISC 0x1005
 #define SRC_WAVEOUT 0x1008
 
-#define LINEF_ACTIVE 0x00000001u
-#define LINEF_SOURCE 0x80000000u
 #define CONTROLF_UNIFORM 0x00000001u
 #define CONTROLTYPE_VOLUME 0x50030001u
 #define CONTROLTYPE_MUTE 0x20010002u
@@ -195,7 +193,6 @@ uint32_t mixerGetDevCaps(uint32_t uMxId, MIXERCAPS *pmxcaps, int32_t cbmxcaps)
     if (cbmxcaps != sizeof *pmxcaps)
         return MMSYSERR_INVALPARAM;
     memset(pmxcaps, 0, sizeof *pmxcaps);
-    pmxcaps->vDriverVersion = 0x0100;
     strcpy(pmxcaps->szPname, CARD_NAME);
     pmxcaps->cDestinations = lineCount(-1);
     return 0;
@@ -266,7 +263,6 @@ uint32_t mixerGetLineInfo(uintptr_t hmxobj, MIXERLINE *pmxl, uint32_t fdwInfo)
     pmxl->dwDestination = line->destination;
     pmxl->dwSource = line->source < 0 ? 0 : line->source;
     pmxl->dwLineID = line->id;
-    pmxl->fdwLine = LINEF_ACTIVE | (line->source < 0 ? 0 : LINEF_SOURCE);
     pmxl->dwComponentType = line->type;
     pmxl->cChannels = line->channels;
     pmxl->cConnections = line->source < 0 ? lineCount(line->destination) : 0;
@@ -274,10 +270,6 @@ uint32_t mixerGetLineInfo(uintptr_t hmxobj, MIXERLINE *pmxl, uint32_t fdwInfo)
     strcpy(pmxl->szShortName, line->shortName);
     strcpy(pmxl->szName, line->name);
     pmxl->tTarget.dwType = line->target;
-    if (line->target != TARGET_UNDEFINED) {
-        pmxl->tTarget.vDriverVersion = 0x0100;
-        strcpy(pmxl->tTarget.szPname, CARD_NAME);
-    }
     return 0;
 }
 
